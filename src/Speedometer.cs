@@ -1,0 +1,34 @@
+using EVP;
+using UnityEngine;
+using UnityEngine.Advertisements;
+
+public class Speedometer : MonoBehaviour 
+{
+    public VehicleController Car;
+    private float speed;
+    public Vector2 speedometerAngles;  // X= Speedometer dial zero angle; Y= Speedometer max Angle
+    private Vector3 speedometerRotation;
+    public Transform SpeedometerArrow;
+    public UILabel Gear;
+    public float nStep=0.5f; //step between P and R
+
+    void Start () 
+    {
+
+	}
+	
+	// Update is called once per frame
+	void Update () 
+    {
+        speed = Car.speed;
+
+        float Angle = Mathf.Clamp(speedometerAngles.x-speed*3, speedometerAngles.y, speedometerAngles.x);
+        speedometerRotation.z = Angle;
+        SpeedometerArrow.localRotation = Quaternion.Euler(speedometerRotation);
+        int ieGear = Car.GetComponent<VehicleAudio>().simulatedGear;
+        string linGear = (ieGear + 1).ToString();
+        if (speed < -nStep) linGear = "R";
+        if (speed < nStep && speed > -nStep) linGear = "P";  
+        Gear.text = linGear;
+    }
+}
