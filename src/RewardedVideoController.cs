@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 using System.Collections.Generic;
 
 /// <summary>
@@ -258,18 +257,20 @@ public class RewardedVideoController : MonoBehaviour
                         LockItem item1 = item.lockItem;
 
                         // Both indices are the position in the group, e.g. the third item of group
-                        // 1 (start 1) gets 13. InitLockItem then builds the PlayerPrefs key from
-                        // this value.
+                        // 1 (start 1) gets 13.
                         item1.realIndex = item1.itemIndex = i * 10 + realItemIndex;
+
+                        if (item1.typeLock == TypeOfLock.Shop)
+                        {
+                            // Shop items are renumbered by counting shop items only, before
+                            // InitLockItem builds the PlayerPrefs key, so every call uses this one.
+                            item1.itemIndex = i * 10 + itemIndex - 1;
+                        }
+
                         item1.InitLockItem();
 
                         if (item1.typeLock == TypeOfLock.Shop)
                         {
-                            // Shop items are renumbered by counting shop items only. This happens
-                            // after InitLockItem, so that call used the real index; later calls
-                            // use this one.
-                            item1.itemIndex = i * 10 + itemIndex - 1;
-
                             //Generating shop prices
                             if (autogenerateShopPrices)
                             {

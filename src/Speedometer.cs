@@ -1,6 +1,5 @@
 using EVP;
 using UnityEngine;
-using UnityEngine.Advertisements;
 
 public class Speedometer : MonoBehaviour 
 {

@@ -1,0 +1,6 @@
+public enum GameType
+{
+    LimitedFuel,
+    CollectedItem,
+    Checkpoints
+}

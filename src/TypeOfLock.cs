@@ -1,0 +1,5 @@
+public enum TypeOfLock
+{
+    Simple,
+    Shop
+}

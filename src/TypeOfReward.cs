@@ -1,0 +1,5 @@
+public enum TypeOfReward
+{
+    Free,
+    Video
+}
