@@ -154,6 +154,7 @@ public static class Levels
         var game = Obj("GameScreen");
         var end = Obj("EndScreen", null, false);
         Label("GameOver", end, "Round over");
+        Add<LoadLevelOnClickAsync>(Button("MenuButton", end, "click MenuButton"), b => b.levelName = "Menu");
         var controls = Obj("ControlsScreen", null, false);
         Label("ControlsHelp", controls, "call GameUI SelectAcceleration or SelectSimpleControls");
 
@@ -289,6 +290,7 @@ public static class Levels
         Label("TaxiHelp", game, "Drive into a pick-up zone, then to the destination");
         var end = Obj("EndScreen", null, false);
         Label("GameOver", end, "You ran over a passenger");
+        Add<LoadLevelOnClickAsync>(Button("MenuButton", end, "click MenuButton"), b => b.levelName = "Menu");
         var scene3D = Obj("Scene3D", null, false);
         var cars = items.Select((_, i) => Car("TaxiCar" + (i + 1), scene3D, "Car")).ToArray();
         foreach (var (id, x, z, toZ) in new[] { (1, 0f, 20f, 80f), (2, -30f, 40f, -20f) })
