@@ -1,5 +1,6 @@
 // The levels, built as their scenes would be: GameObjects with the game's components and every field they read.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using EVP;
 using UnityEngine;
@@ -9,18 +10,25 @@ using UnityStandardAssets.Utility;
 
 public static class Levels
 {
+    public static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>
+    {
+        ["Menu"] = Menu,
+        ["LimitedFuel"] = () => Game(GameType.LimitedFuel),
+        ["CollectedItem"] = () => Game(GameType.CollectedItem),
+        ["Checkpoints"] = () => Game(GameType.Checkpoints),
+        ["Taxi"] = Taxi
+    };
+
     public static void Register()
     {
-        EngineHost.RegisterLevel("Menu", Menu);
-        foreach (GameType type in Enum.GetValues(typeof(GameType)))
-            EngineHost.RegisterLevel(type.ToString(), () => Game(type));
-        EngineHost.RegisterLevel("Taxi", Taxi);
+        foreach (var level in builders)
+            EngineHost.RegisterLevel(level.Key, level.Value);
     }
 
     static GameObject Obj(string name, GameObject parent = null, bool active = true, string tag = "Untagged")
     {
         var g = new GameObject(name) { tag = tag };
-        g.transform.parent = parent?.transform;
+        g.transform.SetParent(parent?.transform, false);
         g.SetActive(active);
         return g;
     }

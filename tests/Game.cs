@@ -1,24 +1,71 @@
+using System;
+using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Loads one of the player's levels afresh and drives it with the player's commands.
+// Loads the player's levels afresh, drives them with the player's commands, and reads what a player would see.
 public abstract class Game
 {
     static Game() => Levels.Register();
 
-    protected static void Load(string level) => EngineHost.LoadLevel(level, true);
-
-    protected static void Run(params string[] commands)
+    // tweak runs once the level is built and before it wakes, as a scene's own settings would.
+    protected static void Load(string level, Action tweak = null) => Build(() =>
     {
-        foreach (var command in commands)
-            Player.Run(command);
+        Levels.builders[level]();
+        tweak?.Invoke();
+    });
+
+    protected static void Build(Action build)
+    {
+        EngineHost.RegisterLevel("Test", build);
+        EngineHost.LoadLevel("Test", true);
     }
 
-    protected static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
+    // A round under way: the car chosen, the engine started and the countdown over.
+    protected static void Play(string level)
+    {
+        Load(level);
+        Run("frames 1", "call Select Load", "call VRGame Engine", "frames 300");
+    }
 
-    protected static string Text(string name) => Find<UILabel>(name).text;
+    protected static void Run(params string[] commands) => Output(commands);
+
+    protected static string Output(params string[] commands)
+    {
+        var console = Console.Out;
+        var output = new StringWriter();
+        Console.SetOut(output);
+        try
+        {
+            foreach (var command in commands)
+                Player.Run(command);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.DoesNotContain("error:", output.ToString());
+        return output.ToString();
+    }
+
+    protected static T Get<T>(string name) => GameObject.Find(name).GetComponent<T>();
+
+    protected static string Text(string name) => Get<UILabel>(name).text;
 
     protected static bool Active(string name) => GameObject.Find(name) != null;
+
+    protected static float Angle(string name)
+    {
+        float z = GameObject.Find(name).transform.localEulerAngles.z;
+        return z > 180 ? z - 360 : z;
+    }
+
+    protected static AudioClip Clip(string name) => Resources.LoadAll("Sounds").Cast<AudioClip>().First(c => c.name == name);
+
+    protected static VRGame Round => VRGame.Instance;
+
+    protected static RewardedVideoController Shop => RewardedVideoController.Instance;
 }

@@ -12,6 +12,9 @@ namespace UnityEngine
             this.name = name;
             this.length = length;
         }
+
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
+            new AudioClip(name, lengthSamples / (float)frequency);
     }
 
     // No device: a sound that starts prints one line with its clip's name.

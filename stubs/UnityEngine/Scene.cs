@@ -66,7 +66,7 @@ namespace UnityEngine
         // Called when an object becomes active in the hierarchy.
         internal static void Wake(GameObject g)
         {
-            if (building || !g.inScene || !g.activeInHierarchy)
+            if (building || g.destroyed || !g.inScene || !g.activeInHierarchy)
                 return;
             foreach (var c in g.components.ToArray())
             {
@@ -82,7 +82,7 @@ namespace UnityEngine
         // Called when an active object is about to become inactive.
         internal static void Disable(GameObject g)
         {
-            if (!g.inScene || !g.activeSelf)
+            if (g.destroyed || !g.inScene || !g.activeSelf)
                 return;
             foreach (var c in g.components.ToArray())
                 if (c.awoken && c is Behaviour b && b.enabled)
@@ -218,8 +218,11 @@ namespace UnityEngine
         // Destroys every object (but those kept by DontDestroyOnLoad unless everything goes), then builds the level.
         internal static void Load(string name, bool everything = false)
         {
-            foreach (var g in objects.Where(g => g.transform.parent == null && (everything || !g.dontDestroy)).ToArray())
-                DestroyNow(g);
+            var roots = objects.Where(g => g.transform.parent == null && (everything || !g.dontDestroy)).ToArray();
+            foreach (var g in roots.Where(g => g.activeSelf))
+                Disable(g);
+            foreach (var g in roots)
+                Kill(g);
             building = true;
             try
             {
