@@ -33,15 +33,20 @@ public abstract class Game
 
     protected static void Run(params string[] commands) => Output(commands);
 
-    protected static string Output(params string[] commands)
+    protected static string Output(params string[] commands) => Output(() =>
+    {
+        foreach (var command in commands)
+            Player.Run(command);
+    });
+
+    protected static string Output(Action action)
     {
         var console = Console.Out;
         var output = new StringWriter();
         Console.SetOut(output);
         try
         {
-            foreach (var command in commands)
-                Player.Run(command);
+            action();
         }
         finally
         {
