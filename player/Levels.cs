@@ -121,6 +121,23 @@ public static class Levels
         });
     }
 
+    // The select, game and end screens, with VRSelect over count select items.
+    static VRSelect Select(string item, int count, string endText)
+    {
+        var select = Obj("SelectScreen");
+        var end = Obj("EndScreen", null, false);
+        Label("GameOver", end, endText);
+        Add<LoadLevelOnClickAsync>(Button("MenuButton", end, "click MenuButton"), b => b.levelName = "Menu");
+        return Add<VRSelect>(Obj("Select"), s =>
+        {
+            s.selectItems = Enumerable.Range(1, count).Select(i => Button(item + i, select, item + " " + i, false)).ToArray();
+            s.selectContainer = select;
+            s.gameContainer = Obj("GameScreen");
+            s.endGameContainer = end;
+            s.ControlsChooser = Obj("ControlsScreen", null, false);
+        });
+    }
+
     static void Menu()
     {
         Add<GameSettings>(Obj("GameSettings"));
@@ -156,14 +173,9 @@ public static class Levels
             a.loopSoundSource = audio.AddComponent<AudioSource>();
             a.sources = new[] { a.oneShotSoundsSource, a.loopSoundSource };
         });
-        var select = Obj("SelectScreen");
-        var cars = Enumerable.Range(1, 4).Select(i => Button("Car" + i, select, "Car " + i, false)).ToArray();
-        Shop(cars, true);
-        var game = Obj("GameScreen");
-        var end = Obj("EndScreen", null, false);
-        Label("GameOver", end, "Round over");
-        Add<LoadLevelOnClickAsync>(Button("MenuButton", end, "click MenuButton"), b => b.levelName = "Menu");
-        var controls = Obj("ControlsScreen", null, false);
+        var select = Select("Car", 4, "Round over");
+        Shop(select.selectItems, true);
+        var (game, end, controls) = (select.gameContainer, select.endGameContainer, select.ControlsChooser);
         Label("ControlsHelp", controls, "call GameUI SelectAcceleration or SelectSimpleControls");
 
         var scene3D = Obj("Scene3D", null, false);
@@ -280,27 +292,15 @@ public static class Levels
             g.startEngine = Clip("StartEngine");
             g.cityNoise = Clip("CityNoise");
         });
-        Add<VRSelect>(Obj("Select"), s =>
-        {
-            s.selectItems = cars;
-            s.selectContainer = select;
-            s.gameContainer = game;
-            s.endGameContainer = end;
-            s.ControlsChooser = controls;
-        });
     }
 
     static void Taxi()
     {
-        var select = Obj("SelectScreen");
-        var items = Enumerable.Range(1, 2).Select(i => Button("Taxi" + i, select, "Taxi " + i, false)).ToArray();
-        var game = Obj("GameScreen");
-        Label("TaxiHelp", game, "Drive into a pick-up zone, then to the destination");
-        var end = Obj("EndScreen", null, false);
-        Label("GameOver", end, "You ran over a passenger");
-        Add<LoadLevelOnClickAsync>(Button("MenuButton", end, "click MenuButton"), b => b.levelName = "Menu");
+        var select = Select("Taxi", 2, "You ran over a passenger");
+        select.New = true;
+        Label("TaxiHelp", select.gameContainer, "Drive into a pick-up zone, then to the destination");
         var scene3D = Obj("Scene3D", null, false);
-        var cars = items.Select((_, i) => Car("TaxiCar" + (i + 1), scene3D, "Car")).ToArray();
+        var cars = select.selectItems.Select((_, i) => Car("TaxiCar" + (i + 1), scene3D, "Car")).ToArray();
         foreach (var (id, x, z, toZ) in new[] { (1, 0f, 20f, 80f), (2, -30f, 40f, -20f) })
         {
             var order = Obj("Order" + id, scene3D);
@@ -315,14 +315,5 @@ public static class Levels
         }
         Shop(new GameObject[0], false);
         Add<TaxiGame>(Obj("TaxiGame"), t => { t.cars = cars; t.scene3D = scene3D; });
-        Add<VRSelect>(Obj("Select"), s =>
-        {
-            s.New = true;
-            s.selectItems = items;
-            s.selectContainer = select;
-            s.gameContainer = game;
-            s.endGameContainer = end;
-            s.ControlsChooser = Obj("ControlsScreen", null, false);
-        });
     }
 }
