@@ -131,6 +131,8 @@ namespace UnityEngine
                 var clone = component.Clone();
                 clone.gameObject = copy;
                 copy.components.Add(clone);
+                if (Scene.building)
+                    Scene.pending.Add(clone);
                 map[component] = clone;
             }
             foreach (var child in transform.children)
