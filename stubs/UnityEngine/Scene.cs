@@ -137,6 +137,15 @@ namespace UnityEngine
                 doomed.Add((obj, Time.time + t));
         }
 
+        static void DestroyDue()
+        {
+            foreach (var d in doomed.Where(d => d.at <= Time.time).ToArray())
+            {
+                doomed.Remove(d);
+                DestroyNow(d.target);
+            }
+        }
+
         internal static void DestroyNow(Object obj)
         {
             if (!obj)
@@ -190,11 +199,7 @@ namespace UnityEngine
             }
             coroutines.RemoveAll(c => c.done);
             Call(all, "LateUpdate");
-            foreach (var d in doomed.Where(d => d.at <= Time.time).ToArray())
-            {
-                doomed.Remove(d);
-                DestroyNow(d.target);
-            }
+            DestroyDue();
             if (nextLevel != null && Time.frameCount > loadRequestFrame)
                 Load(nextLevel);
         }
@@ -236,11 +241,7 @@ namespace UnityEngine
                 if (!c.awoken && !c.destroyed && c.gameObject.inScene && c.gameObject.activeInHierarchy)
                     Awake(c);
             pending.Clear();
-            foreach (var d in doomed.Where(d => d.at <= Time.time).ToArray())
-            {
-                doomed.Remove(d);
-                DestroyNow(d.target);
-            }
+            DestroyDue();
             nextLevel = null;
             if (loadOperation != null)
                 loadOperation.isDone = true;
