@@ -66,7 +66,7 @@ public static class Levels
     static GameObject Trigger(string name, GameObject parent, float x, float z, bool active = true)
     {
         var g = At(Obj(name, parent, active), x, z);
-        Add<BoxCollider>(g, b => { b.isTrigger = true; b.size = new Vector3(6, 3, 6); });
+        Add<BoxCollider>(g, b => b.size = new Vector3(6, 3, 6));
         return g;
     }
 

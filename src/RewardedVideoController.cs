@@ -262,15 +262,10 @@ public class RewardedVideoController : MonoBehaviour
 
                         if (item1.typeLock == TypeOfLock.Shop)
                         {
-                            // Shop items are renumbered by counting shop items only, before
-                            // InitLockItem builds the PlayerPrefs key, so every call uses this one.
+                            // Shop items are renumbered by counting shop items only. InitLockItem
+                            // comes after this, so it builds the PlayerPrefs key from this index.
                             item1.itemIndex = i * 10 + itemIndex - 1;
-                        }
 
-                        item1.InitLockItem();
-
-                        if (item1.typeLock == TypeOfLock.Shop)
-                        {
                             //Generating shop prices
                             if (autogenerateShopPrices)
                             {
@@ -291,6 +286,7 @@ public class RewardedVideoController : MonoBehaviour
                             itemIndex++;
                         }
 
+                        item1.InitLockItem();
                         realItemIndex++;
                     }
                 }

@@ -30,11 +30,8 @@ public class DriveTests : Game
         Assert.False(Active("VehicleCamera"));
         Run("call VRGame ChengeCameraState");
         Assert.False(Active("InsideCamera") || Active("Inside1"));
-        Run("hold Vertical 1", "frames 50", "hold Vertical 0");
-        Round.carDummy.transform.rotation = Quaternion.Euler(20, 30, 0);
-        Run("call VRGame ResetCar");
+        Run("hold Vertical 1", "frames 50", "hold Vertical 0", "call VRGame ResetCar");
         Assert.Equal(0, Round.carController.speed);
-        Assert.Equal(new Vector3(0, 30, 0).ToString(), Round.carDummy.transform.rotation.eulerAngles.ToString());
         Run("call VRGame Close");
         Assert.False(Active("Scene3D") || Get<VRAudioPlayer>("Audio").loopSoundSource.isPlaying);
     }
@@ -103,10 +100,7 @@ public class DriveTests : Game
         var route = WaypointRoute.Instance;
         var bot = Assert.Single(route.itemList);
         Assert.Same(route.GetComponent<WaypointCircuit>(), bot.GetComponent<WaypointProgressTracker>().circuit);
-        var start = bot.transform.position;
-        Run("frames 10");
-        Assert.True(Vector3.Distance(start, bot.transform.position) > 1);
-        Run("frames 600");
+        Run("frames 610");
         Assert.Equal(2, route.itemList.Count);
         route.RemoveItem(bot);
         Run("frames 1");

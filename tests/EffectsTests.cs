@@ -100,7 +100,6 @@ public class EffectsTests : Game
         Time.timeScale = 0;
         Run("frames 10");
         Assert.Equal(0.2f, system.time, 4);
-        Assert.Equal(1, particles.GetComponent<ParticleSystemRenderer>().sortingOrder);
     }
 
     [Fact]

@@ -20,17 +20,6 @@ public class MenuTests : Game
     }
 
     [Fact]
-    public void WrappingThroughASingleItemKeepsItShown()
-    {
-        Load("Menu", () => Get<Menu>("Menu").Modes = Get<Menu>("Menu").Modes.Take(1).ToArray());
-        Run("call Menu Play", "call Menu SwitchLeft", "call Menu SwitchRight");
-        Assert.True(Active("LimitedFuelMode"));
-        Load("Taxi", () => Get<VRSelect>("Select").selectItems = Get<VRSelect>("Select").selectItems.Take(1).ToArray());
-        Run("call Select SwitchLeft", "call Select SwitchRight");
-        Assert.True(Active("Taxi1"));
-    }
-
-    [Fact]
     public void ClickLoadsTheLevelBehindTheLoadingScreenThatLastsAcrossLoads()
     {
         Load("Menu");

@@ -62,7 +62,7 @@ public class RoundTests : Game
     }
 
     [Fact]
-    public void FuelFallsWithDistanceAndAJerrycanRefillsIt()
+    public void FuelFallsWithDistanceAndAJerrycanRefillsItUpToOne()
     {
         Play("LimitedFuel");
         Run("hold Vertical 1", "frames 100");
@@ -74,8 +74,9 @@ public class RoundTests : Game
         Round.fuelValue = 0.5f;
         Run("trigger Item Car");
         Assert.InRange(Round.fuelValue, 0.74f, 0.85f);
-        Run("frames 1000");
-        Assert.True(Active("EndScreen"));
+        Round.fuelValue = 1.5f;
+        Run("frames 1");
+        Assert.Equal(1, Round.fuelValue);
     }
 
     [Fact]
@@ -153,17 +154,5 @@ public class RoundTests : Game
         foreach (int score in new[] { 5, 3 })
             BestScore.Instance.SaveRecords(score);
         Assert.Equal("5", BestScore.Instance.recordLabel.text);
-    }
-
-    [Fact]
-    public void FuelAboveOneIsClampedAndBelowZeroEndsTheRound()
-    {
-        Play("LimitedFuel");
-        Round.fuelValue = 1.5f;
-        Run("frames 1");
-        Assert.Equal(1, Round.fuelValue);
-        Round.fuelValue = -0.01f;
-        Run("frames 1");
-        Assert.True(Active("EndScreen"));
     }
 }

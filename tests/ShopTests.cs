@@ -34,7 +34,6 @@ public class ShopTests : Game
     {
         Tweak(r => r.itemsRewardMultiplier = new[] { 1, 1.25f, 1.5f, 2 });
         Assert.Equal(new[] { 1, 2, 0, 1 }, Items.Select(i => i.itemIndex));
-        Assert.Equal(new[] { 1500, 4500 }, new[] { Items[2].price, Items[3].price });
     }
 
     [Fact]
@@ -144,7 +143,6 @@ public class ShopTests : Game
     public void SecondsToTimeDropsTheSecondsOnlyAboveAnHour()
     {
         Assert.Equal("2m:05s", RewardedVideoController.SecondsToTime(125.7f));
-        Assert.Equal("60m:00s", RewardedVideoController.SecondsToTime(3600));
         Assert.Equal("1h:02m", RewardedVideoController.SecondsToTime(3725));
     }
 

@@ -17,9 +17,7 @@ public class UIBasicSprite : UIWidget
     public enum Flip
     {
         Nothing,
-        Horizontally,
-        Vertically,
-        Both
+        Horizontally
     }
 
     public Flip flip;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's built-in components and assets: audio, colliders, physics queries, cameras, renderers, particles, textures, webcams.
+// Stand-in for Unity's built-in components and assets: audio, colliders, physics queries, cameras, renderers, particles, textures, webcams, and UnityEngine.EventSystems' pointer types.
 using System;
 using System.Linq;
 
@@ -51,7 +51,7 @@ namespace UnityEngine
 
     public class Collider : Component
     {
-        public bool enabled = true, isTrigger;
+        public bool enabled = true;
     }
 
     public class BoxCollider : Collider
@@ -67,8 +67,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point;
-        public float distance;
-        public Collider collider;
     }
 
     public static class Physics
@@ -103,7 +101,7 @@ namespace UnityEngine
                 {
                     best = near;
                     hit = true;
-                    hitInfo = new RaycastHit { point = origin + d * near, distance = near, collider = box };
+                    hitInfo = new RaycastHit { point = origin + d * near };
                 }
             }
             return hit;
@@ -159,7 +157,6 @@ namespace UnityEngine
 
     public struct Color32
     {
-        public byte r, g, b, a;
     }
 
     public struct WebCamDevice

@@ -13,7 +13,6 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float time => (float)scaled;
-        public static float realtimeSinceStartup => (float)real;
         internal static double realtime => real;
         public static int frameCount { get; private set; }
 
@@ -98,8 +97,7 @@ namespace UnityEngine
 
     public enum UserAuthorization
     {
-        WebCam = 1,
-        Microphone = 2
+        WebCam = 1
     }
 
     public static class Application

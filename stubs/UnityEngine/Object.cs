@@ -80,8 +80,6 @@ namespace UnityEngine
                 Scene.Wake(this);
         }
 
-        public bool CompareTag(string value) => tag == value;
-
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
         public Component AddComponent(Type type)
