@@ -91,7 +91,7 @@ public static class Levels
                 l.typeLock = i < 2 ? TypeOfLock.Simple : TypeOfLock.Shop;
                 l.lockOnStart = i > 0;
                 l.useGlobalLock = globalLock;
-                l.localLockUI = globalLock ? null : Button(items[i].name + "Lock", items[i], "locked: call " + items[i].name + " ShowLockDialog");
+                l.localLockUI = globalLock ? null : Button(items[i].name + "Lock", items[i], "locked: call " + items[i].name + " ShowLockDialog", false);
             });
             list.listItems.Add(new ListItem { lockItem = item });
         }

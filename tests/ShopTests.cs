@@ -66,6 +66,9 @@ public class ShopTests : Game
         Assert.Equal(2500, Shop.videoRewardAmount);
         Run("call Select SwitchRight", "call Select SwitchRight");
         Assert.False(Active("ShopLockScreen"));
+        EngineHost.LoadLevel("Menu");
+        Assert.False(Active("Car3Lock"));
+        Assert.True(Active("Car4Lock"));
     }
 
     [Fact]
