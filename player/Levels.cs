@@ -19,6 +19,12 @@ public static class Levels
         ["Taxi"] = Taxi
     };
 
+    // Buttons under a screen while it shows: a lock screen covers the select screen's Play button.
+    public static readonly Dictionary<string, string[]> coveredBy = new Dictionary<string, string[]>
+    {
+        ["Select Load"] = new[] { "ShopLockScreen", "VideoLockScreen" }
+    };
+
     public static void Register()
     {
         foreach (var level in builders)

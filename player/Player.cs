@@ -1,5 +1,6 @@
 // The start: does the part of Unity's player. Registers the levels, loads Menu, and runs typed commands, a frame after each.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
@@ -31,7 +32,11 @@ public static class Player
                     frames = int.Parse(w[1]);
                     break;
                 case "call":
-                    Find(w[1])?.SendMessage(w[2], w.Length > 3 ? Value(w[3]) : null);
+                    var cover = Levels.coveredBy.GetValueOrDefault(w[1] + " " + w[2], new string[0]).FirstOrDefault(s => GameObject.Find(s));
+                    if (cover != null)
+                        Console.WriteLine("refused: " + cover + " covers it");
+                    else
+                        Find(w[1])?.SendMessage(w[2], w.Length > 3 ? Value(w[3]) : null);
                     break;
                 case "click":
                     Find(w[1])?.SendMessage("OnClick");

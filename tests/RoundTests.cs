@@ -15,10 +15,12 @@ public class RoundTests : Game
     }
 
     [Fact]
-    public void LoadOpensTheRoundWithTheChosenCar()
+    public void LoadOpensTheRoundWithTheChosenCarOnceItIsUnlocked()
     {
         Load("Checkpoints");
-        var output = Output("frames 1", "call Select SwitchRight", "call Select Load");
+        Assert.Contains("refused: VideoLockScreen covers it", Output("frames 1", "call Select SwitchRight", "call Select Load"));
+        Assert.True(Active("SelectScreen"));
+        var output = Output("call RewardedVideo SimpleLockDialogYes", "call Select Load");
         Assert.False(Active("SelectScreen") || Active("InsideCamera"));
         Assert.True(Active("GameScreen") && Active("Scene3D") && Active("Checkpoint1") && Active("VehicleCamera") && Active("TutorialScreen"));
         Assert.True(Round.bodies[1].activeSelf);
