@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// A reward button for one type of reward. Once its reward is taken it waits waitTime seconds before it
-/// can be taken again, its label showing the time left.
+/// can be taken again, its label showing the time left. The wait is saved when its level unloads.
 /// </summary>
 public class TimeBasedItem : MonoBehaviour
 {
@@ -16,6 +16,12 @@ public class TimeBasedItem : MonoBehaviour
     void Awake()
     {
         readyText = timerLabel.text;
+        timeLeft = PlayerPrefs.GetFloat("rewardwait_" + rewardType);
+    }
+
+    void OnDisable()
+    {
+        PlayerPrefs.SetFloat("rewardwait_" + rewardType, timeLeft);
     }
 
     void Update()

@@ -113,7 +113,7 @@ public class ShopTests : Game
     }
 
     [Fact]
-    public void RewardsGrantTheirAmountThenWait()
+    public void RewardsGrantTheirAmountThenWaitAcrossReloads()
     {
         Load("Menu");
         Run("click FreeReward");
@@ -123,8 +123,10 @@ public class ShopTests : Game
         Assert.Equal(3500, Shop.currency);
         Assert.False(Active("RewardDialog"));
         Assert.Equal("9m:59s", Text("FreeReward"));
-        Run("click FreeReward");
+        EngineHost.LoadLevel("Menu");
+        Run("frames 50", "click FreeReward");
         Assert.False(Active("RewardDialog"));
+        Assert.Equal("9m:58s", Text("FreeReward"));
         Run("click VideoReward");
         Assert.Equal("+2000", Text("RewardAmount"));
         Run("call RewardedVideo RewardDialogYes");

@@ -111,11 +111,13 @@ namespace UnityEngine
 
     public static class PlayerPrefs
     {
-        static readonly Dictionary<string, int> ints = new Dictionary<string, int>();
-        public static int GetInt(string key, int defaultValue = 0) => ints.TryGetValue(key, out var v) ? v : defaultValue;
-        public static void SetInt(string key, int value) => ints[key] = value;
-        public static bool HasKey(string key) => ints.ContainsKey(key);
-        public static void DeleteAll() => ints.Clear();
+        static readonly Dictionary<string, object> values = new Dictionary<string, object>();
+        public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
+        public static void SetInt(string key, int value) => values[key] = value;
+        public static float GetFloat(string key, float defaultValue = 0) => values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
+        public static void SetFloat(string key, float value) => values[key] = value;
+        public static bool HasKey(string key) => values.ContainsKey(key);
+        public static void DeleteAll() => values.Clear();
     }
 
     public static class Debug

@@ -15,7 +15,6 @@ namespace UnityEngine
         {
             if (fresh)
             {
-                PlayerPrefs.DeleteAll();
                 Input.axes.Clear();
                 Time.timeScale = 1;
                 Screen.SetResolution(1280, 720, false);

@@ -228,6 +228,9 @@ namespace UnityEngine
                 Disable(g);
             foreach (var g in roots)
                 Kill(g);
+            // Everything gone: PlayerPrefs too, after what the old level saved as it closed.
+            if (everything)
+                PlayerPrefs.DeleteAll();
             building = true;
             try
             {
