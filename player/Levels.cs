@@ -268,7 +268,7 @@ public static class Levels
             g.collectedItemContainer = itemsPanel;
             g.checkpointContainer = checkpointPanel;
             g.checkpoints = checkpoints;
-            g.ArrowPointer = Image("Arrow", game, "Arrow", false).transform;
+            g.ArrowPointer = Obj("Arrow", car, false).transform;
             g.distanceLabel = Label("CheckpointDistance", checkpointPanel, "");
             g.timerIncreaseLabel = Label("Timer", checkpointPanel, "00:00");
             g.scene3D = scene3D;

@@ -88,7 +88,9 @@ public static class Player
         return found;
     }
 
-    // Each active label with its text, sprites with their image and turn, sliders, then the active screens.
+    static float Signed(float angle) => angle > 180 ? angle - 360 : angle;
+
+    // Each active label with its text, sprites with their image and turn, sliders, the checkpoint arrow's turn on the car, then the active screens.
     static void Show()
     {
         foreach (MonoBehaviour b in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)))
@@ -97,10 +99,12 @@ public static class Player
             if (b is UILabel label)
                 Console.WriteLine(b.name + ": " + label.text);
             else if (b is UI2DSprite sprite)
-                Console.WriteLine(b.name + ": [" + (sprite.sprite2D ? sprite.sprite2D.name : "") + "]" + (turn == 0 ? "" : $" turned {(turn > 180 ? turn - 360 : turn):0}°"));
+                Console.WriteLine(b.name + ": [" + (sprite.sprite2D ? sprite.sprite2D.name : "") + "]" + (turn == 0 ? "" : $" turned {Signed(turn):0}°"));
             else if (b is UISlider slider)
                 Console.WriteLine(b.name + ": " + slider.value.ToString("0.00", CultureInfo.InvariantCulture));
         }
+        if (VRGame.Instance && VRGame.Instance.ArrowPointer.gameObject.activeInHierarchy)
+            Console.WriteLine($"Arrow: turned {Signed(VRGame.Instance.ArrowPointer.localEulerAngles.y):0}°");
         var screens = UnityEngine.Object.FindObjectsOfType(typeof(Transform)).Select(t => t.name).Where(n => n.EndsWith("Screen") || n.EndsWith("Dialog"));
         Console.WriteLine("screens: " + string.Join(", ", screens));
         Console.WriteLine($"display: {Screen.width}x{Screen.height}" + (Screen.fullScreen ? " full screen" : " window"));

@@ -109,12 +109,13 @@ public class RoundTests : Game
     {
         Play("Checkpoints");
         Assert.Equal("40 m", Text("CheckpointDistance"));
-        Run("trigger Checkpoint1 Car");
+        Run("hold Vertical 1", "frames 60", "trigger Checkpoint1 Car");
         Assert.Equal(3100, Shop.currency);
         Assert.False(Active("Checkpoint1"));
-        Assert.Equal("85 m", Text("CheckpointDistance"));
-        Assert.InRange(GameObject.Find("Arrow").transform.localEulerAngles.y, 20.4f, 20.8f);
-        Assert.InRange(GameObject.Find("Board2").transform.rotation.eulerAngles.y, 200.4f, 200.8f);
+        var (car, board) = (Round.carDummy.transform.position, GameObject.Find("Board2").transform);
+        Assert.Equal(Vector3.Distance(car, board.position).ToString("0 m"), Text("CheckpointDistance"));
+        Assert.Equal(System.MathF.Atan2(30 - car.x, 80 - car.z) * Mathf.Rad2Deg, GameObject.Find("Arrow").transform.localEulerAngles.y, 0);
+        Assert.Equal((Camera.main.transform.position - board.position).normalized.ToString(), (board.rotation * Vector3.forward).ToString());
         Run("trigger Checkpoint2 Car", "trigger Checkpoint3 Car");
         Assert.Equal(3300, Shop.currency);
         Assert.True(Active("EndScreen"));
