@@ -152,6 +152,9 @@ public static class Levels
         Add<LoadingScreen>(loading, l => { l.dontDestroy = true; l.loadingScreen = loadingScreen; l.loadingLabel = Label("LoadingLabel", loadingScreen, ""); });
         var menuScreen = Obj("MenuScreen");
         Label("Title", menuScreen, "Main menu: call Menu Play");
+        Add<WebCamHandler>(Add<UITexture>(Obj("CameraView", menuScreen)).gameObject);
+        var sounds = Obj("Sounds");
+        Add<SoundPlayer>(sounds, s => s.sources = new[] { s.oneShotSoundsSource = sounds.GetComponent<AudioSource>(), s.loopSoundSource = sounds.AddComponent<AudioSource>() });
         var choose = Obj("ChooseLevelScreen", null, false);
         string[] levels = { "LimitedFuel", "CollectedItem", "Checkpoints", "Taxi" };
         var modes = levels.Select(l => Button(l + "Mode", choose, "Mode: " + l, false)).ToArray();
@@ -183,6 +186,10 @@ public static class Levels
         Shop(select.selectItems, true);
         var (game, end, controls) = (select.gameContainer, select.endGameContainer, select.ControlsChooser);
         Label("ControlsHelp", controls, "call GameUI SelectAcceleration or SelectSimpleControls");
+        var confetti = Obj("Confetti", end);
+        Add<ParticleSystemRenderer>(Add<ParticleSystem>(confetti).gameObject);
+        Add<ParticleNoTimeScale>(confetti);
+        Add<ScoreTextScript>(Label("ScoreText", game, "Good luck!").gameObject);
 
         var scene3D = Obj("Scene3D", null, false);
         var car = Car("Car", scene3D, "Player");

@@ -10,6 +10,7 @@ public static class Player
     public static void Main()
     {
         Levels.Register();
+        EngineHost.WebCams("Back", "Front");
         EngineHost.LoadLevel("Menu");
         Console.WriteLine("Menu loaded. Commands: frames N | call OBJECT METHOD [ARG] | click OBJECT | press OBJECT | release OBJECT"
             + " | key KEY | hold AXIS VALUE | trigger OBJECT OTHER [Stay|Exit] | show | quit");
@@ -77,7 +78,10 @@ public static class Player
             return i;
         if (float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out var f))
             return f;
-        return bool.TryParse(text, out var b) ? b : text;
+        if (bool.TryParse(text, out var b))
+            return b;
+        // A sound's name stands for its clip, as a button's Inspector argument would.
+        return Resources.LoadAll("Sounds").FirstOrDefault(c => c.name == text) ?? (object)text;
     }
 
     static GameObject Find(string name)
@@ -90,19 +94,24 @@ public static class Player
 
     static float Signed(float angle) => angle > 180 ? angle - 360 : angle;
 
-    // Each active label with its text, sprites with their image and turn, sliders, the checkpoint arrow's turn on the car, then the active screens.
+    // Each active label with its text (and its alpha while fading), sprites with their image and turn, sliders, webcam views,
+    // particles, the checkpoint arrow's turn on the car, then the active screens.
     static void Show()
     {
         foreach (MonoBehaviour b in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)))
         {
             float turn = b.transform.localEulerAngles.z;
             if (b is UILabel label)
-                Console.WriteLine(b.name + ": " + label.text);
+                Console.WriteLine(b.name + ": " + label.text + (label.alpha < 1 ? " (alpha " + label.alpha.ToString("0.00", CultureInfo.InvariantCulture) + ")" : ""));
             else if (b is UI2DSprite sprite)
                 Console.WriteLine(b.name + ": [" + (sprite.sprite2D ? sprite.sprite2D.name : "") + "]" + (turn == 0 ? "" : $" turned {Signed(turn):0}°"));
             else if (b is UISlider slider)
                 Console.WriteLine(b.name + ": " + slider.value.ToString("0.00", CultureInfo.InvariantCulture));
+            else if (b is UITexture texture && texture.mainTexture is WebCamTexture cam)
+                Console.WriteLine(b.name + ": camera " + cam.deviceName + (cam.isPlaying ? " playing" : " stopped") + (texture.flip == UIBasicSprite.Flip.Nothing ? "" : ", flipped"));
         }
+        foreach (ParticleSystem particles in UnityEngine.Object.FindObjectsOfType(typeof(ParticleSystem)))
+            Console.WriteLine(particles.name + ": particles at " + particles.time.ToString("0.00", CultureInfo.InvariantCulture) + " s");
         if (VRGame.Instance && VRGame.Instance.ArrowPointer.gameObject.activeInHierarchy)
             Console.WriteLine($"Arrow: turned {Signed(VRGame.Instance.ArrowPointer.localEulerAngles.y):0}°");
         var screens = UnityEngine.Object.FindObjectsOfType(typeof(Transform)).Select(t => t.name).Where(n => n.EndsWith("Screen") || n.EndsWith("Dialog"));

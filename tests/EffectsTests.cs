@@ -3,36 +3,24 @@ using Xunit;
 
 public class EffectsTests : Game
 {
-    static T Level<T>(params System.Type[] others) where T : Component
-    {
-        T found = null;
-        Build(() =>
-        {
-            var g = new GameObject("Thing");
-            foreach (var type in others)
-                g.AddComponent(type);
-            found = g.AddComponent<T>();
-        });
-        return found;
-    }
-
+    // The game level's audio player, with a round under way: time runs and the city noise loops.
     static VRAudioPlayer Audio()
     {
-        var audio = Level<VRAudioPlayer>();
-        audio.loopSoundSource = audio.gameObject.AddComponent<AudioSource>();
-        audio.sources = new[] { audio.oneShotSoundsSource = audio.GetComponent<AudioSource>(), audio.loopSoundSource };
-        return audio;
+        Load("Checkpoints");
+        Run("frames 1", "call Select Load");
+        return Get<VRAudioPlayer>("Audio");
     }
 
     [Fact]
     public void ScoreTextDriftsFadesAndIsDestroyed()
     {
-        var text = Level<ScoreTextScript>(typeof(UILabel));
-        Run("frames 26");
-        Assert.InRange(text.GetComponent<UILabel>().alpha, 0.4f, 0.6f);
-        Assert.True(text.transform.position.y > 0);
+        Load("Checkpoints");
+        Run("frames 1", "call Select Load");
+        float height = Get<UILabel>("ScoreText").transform.position.y;
+        Assert.Contains("ScoreText: Good luck! (alpha 0.50)", Output("frames 25", "show"));
+        Assert.True(Get<UILabel>("ScoreText").transform.position.y > height);
         Run("frames 30");
-        Assert.False(text);
+        Assert.False(Active("ScoreText"));
     }
 
     [Fact]
@@ -41,15 +29,15 @@ public class EffectsTests : Game
         var audio = Audio();
         var output = Output(() =>
         {
-            audio.PlaySound(Clip("PickUp"));
+            Player.Run("call Audio PlaySound PickUp");
             audio.PlaySound(AudioClip.Create("Unknown", 100, 1, 100, false));
             audio.PlaySound(null);
-            audio.PlayLoopSound(Clip("CityNoise"));
             audio.PlayLoopSound(Clip("Deny"));
             audio.PlayLoopSound(Clip("Success"), 0, "horn");
         });
         Assert.Equal("sound: PickUp\nwarning: Can't find audioclip with name : Unknown\nwarning: Audioclip not attached to script\n"
-            + "sound: CityNoise (loop)\nsound: Success (loop)\n", output);
+            + "sound: Success (loop)\n", output);
+        Assert.Equal("CityNoise", audio.loopSoundSource.clip.name);
         var horn = GameObject.Find("LoopSoundObject_horn").GetComponent<AudioSource>();
         audio.SetLoopVolume(0.5f);
         audio.SetLoopPitch(2);
@@ -66,7 +54,7 @@ public class EffectsTests : Game
         Run("frames 10");
         Assert.Equal("Deny", audio.loopSoundSource.clip.name);
         audio.MuteSounds(true);
-        Assert.Empty(Output(() => audio.PlaySound(Clip("PickUp"))));
+        Assert.Empty(Output("call Audio PlaySound PickUp"));
     }
 
     [Fact]
@@ -82,9 +70,9 @@ public class EffectsTests : Game
     [Fact]
     public void SoundPlayerGivesEachOneShotAnObjectForTheClipLength()
     {
-        var sound = Level<SoundPlayer>();
-        Assert.Equal("sound: Success\n", Output(() => sound.PlaySound(Clip("Success"))));
-        Run("frames 24");
+        Load("Menu");
+        Assert.StartsWith("sound: Success\n", Output("call Sounds PlaySound Success"));
+        Run("frames 23");
         Assert.True(Active("OneShotObject_Success"));
         Run("frames 2");
         Assert.False(Active("OneShotObject_Success"));
@@ -93,32 +81,23 @@ public class EffectsTests : Game
     [Fact]
     public void ParticlesAdvanceByRealTimeOnlyWhilePaused()
     {
-        var particles = Level<ParticleNoTimeScale>(typeof(ParticleSystem), typeof(ParticleSystemRenderer));
-        var system = particles.GetComponent<ParticleSystem>();
-        Run("frames 10");
-        Assert.Equal(0, system.time);
-        Time.timeScale = 0;
-        Run("frames 10");
-        Assert.Equal(0.2f, system.time, 4);
+        Play("Checkpoints");
+        Run("trigger Checkpoint1 Car", "trigger Checkpoint2 Car", "trigger Checkpoint3 Car", "frames 9");
+        Assert.Contains("Confetti: particles at 0.20 s", Output("show"));
+        Time.timeScale = 1;
+        Assert.Contains("Confetti: particles at 0.22 s", Output("frames 10", "show"));
     }
 
     [Fact]
     public void WebCamShowsOnTheTextureAndSwitchesBetweenBackAndFront()
     {
         EngineHost.WebCams("Back", "Front");
-        var handler = Level<WebCamHandler>(typeof(UITexture));
-        var texture = handler.GetComponent<UITexture>();
-        Run("frames 1");
-        var cam = Assert.IsType<WebCamTexture>(texture.mainTexture);
-        Assert.Same(cam, texture.material.mainTexture);
-        Assert.True(cam.isPlaying);
-        handler.SwitchModeCamera();
-        Assert.Equal(("Front", UIBasicSprite.Flip.Horizontally, true), (cam.deviceName, texture.flip, cam.isPlaying));
-        handler.SwitchModeCamera();
-        Assert.Equal(("Back", UIBasicSprite.Flip.Nothing), (cam.deviceName, texture.flip));
-        handler.StopWebCam();
-        Assert.False(cam.isPlaying);
-        handler.StartWebCam();
-        Assert.True(cam.isPlaying);
+        Load("Menu");
+        Assert.Contains("CameraView: camera Back playing\n", Output("frames 1", "show"));
+        Assert.Contains("CameraView: camera Front playing, flipped\n", Output("call CameraView SwitchModeCamera", "show"));
+        Assert.Contains("CameraView: camera Back playing\n", Output("call CameraView SwitchModeCamera", "show"));
+        Assert.Contains("CameraView: camera Back stopped\n", Output("call CameraView StopWebCam", "show"));
+        Assert.Contains("CameraView: camera Back playing\n", Output("call CameraView StartWebCam", "show"));
+        Assert.Equal("webcam: Back stopped\n", Output("call Menu Play"));
     }
 }

@@ -164,22 +164,27 @@ namespace UnityEngine
         public string name { get; internal set; }
     }
 
-    // No device: the host lists the cameras, and playing one prints its name.
+    // No device: the host lists the cameras, and playing or stopping one prints its name.
     public class WebCamTexture : Texture
     {
         public static WebCamDevice[] devices { get; internal set; } = new WebCamDevice[0];
         public string deviceName;
         public bool isPlaying { get; private set; }
 
-        public WebCamTexture(string deviceName, int requestedWidth, int requestedHeight, int requestedFPS) => this.deviceName = deviceName;
+        // No name: the first device.
+        public WebCamTexture(string deviceName, int requestedWidth, int requestedHeight, int requestedFPS) => this.deviceName = deviceName ?? devices.FirstOrDefault().name;
 
         public void Play()
         {
             isPlaying = true;
-            Console.WriteLine("webcam: " + (deviceName ?? devices.FirstOrDefault().name ?? "none"));
+            Console.WriteLine("webcam: " + (deviceName ?? "none") + " playing");
         }
 
-        public void Stop() => isPlaying = false;
+        public void Stop()
+        {
+            isPlaying = false;
+            Console.WriteLine("webcam: " + (deviceName ?? "none") + " stopped");
+        }
     }
 }
 
