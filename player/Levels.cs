@@ -60,7 +60,8 @@ public static class Levels
 
     static Sprite Sprite(string name) => new Sprite { name = name };
 
-    static AudioClip Clip(string name) => Resources.LoadAll("Sounds").Cast<AudioClip>().First(c => c.name == name);
+    // The sound of that name from Assets/Resources/Sounds, or null.
+    public static AudioClip Clip(string name) => Resources.LoadAll("Sounds").Cast<AudioClip>().FirstOrDefault(c => c.name == name);
 
     static GameObject Cam(string name, GameObject parent, bool active = true)
     {

@@ -81,7 +81,7 @@ public static class Player
         if (bool.TryParse(text, out var b))
             return b;
         // A sound's name stands for its clip, as a button's Inspector argument would.
-        return Resources.LoadAll("Sounds").FirstOrDefault(c => c.name == text) ?? (object)text;
+        return (object)Levels.Clip(text) ?? text;
     }
 
     static GameObject Find(string name)

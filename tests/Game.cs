@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -68,7 +67,7 @@ public abstract class Game
         return z > 180 ? z - 360 : z;
     }
 
-    protected static AudioClip Clip(string name) => Resources.LoadAll("Sounds").Cast<AudioClip>().First(c => c.name == name);
+    protected static AudioClip Clip(string name) => Levels.Clip(name);
 
     protected static VRGame Round => VRGame.Instance;
 
