@@ -217,6 +217,7 @@ public static class Levels
                 p.pickUpItemViews = (type == GameType.LimitedFuel ? new[] { "Jerrycan" } : new[] { "Coin", "Star" }).Select(Sprite).ToArray();
                 p.isMoved = p.isRotate = true;
                 p.speedRotation = p.speedMove = p.maxHeight = 1;
+                p.minHeight = -1;
             });
             EngineHost.Prefab(prefab);
             Add<Spawner>(Obj("Spawner", scene3D), s => { s.parent = Obj("PickUps", scene3D); s.prefabPickUpItem = prefab; s.sizeX = s.sizeZ = 60; s.step = 10; s.positionY = 10; });
@@ -251,7 +252,6 @@ public static class Levels
             g.gearLabel = gear;
             g.distanceLabel = Label("Distance", distance, "0");
             g.speedometerSprite = Image("Needle", game, "Needle").transform;
-            g.speedometerAngles = new Vector2(132, -132);
         });
         Add<Speedometer>(Obj("Dash", game), s =>
         {
@@ -261,7 +261,7 @@ public static class Levels
             s.Gear = Label("DashGear", game, "P");
         });
         var wheel = Image("SteeringWheel", game, "SteeringWheel");
-        Add<Rudder>(wheel.gameObject, r => { r.rudder = wheel; r.smooth = 10; });
+        Add<Rudder>(Obj("Rudder", game), r => { r.rudder = wheel; r.smooth = 10; });
         var lever = Image("Lever", game, "LeverOff");
         Add<Lever>(lever.gameObject);
         var countdown = Image("Countdown", game, "", false);

@@ -12,7 +12,7 @@ public class GameUIController : MonoBehaviour
     public UILabel distanceLabel;
     public Transform speedometerSprite;
     Vector3 speedometerRotation;
-    public Vector2 speedometerAngles = new Vector2(-132, 132);
+    public Vector2 speedometerAngles = new Vector2(132, -132);
     public float nStep = 0.5f;
 
     void Awake()

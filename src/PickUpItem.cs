@@ -24,7 +24,7 @@ public class PickUpItem : MonoBehaviour
     public float speedMove;
     public float minHeight;
     public float maxHeight;
-    Vector3 direction;
+    Vector3 direction = Vector3.up;
     bool isEnter;
 
     Transform cameraTransform;

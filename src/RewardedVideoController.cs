@@ -38,7 +38,7 @@ public class RewardedVideoController : MonoBehaviour
     public bool noLockItems;
     public List<ListOfList> lockItems = new List<ListOfList>();
     /// <summary>
-    /// Multiplier per position in a group. It is also read by realIndex - 1 in SetLockItem and by
+    /// Multiplier per position in a group. It is also read by that position in SetLockItem and by
     /// the itemIndex argument of AddCurrency.
     /// </summary>
     public float[] itemsRewardMultiplier = new float[] { 1, 1.25f, 1.25f, 2f, 3, 4, 5 };
@@ -104,7 +104,7 @@ public class RewardedVideoController : MonoBehaviour
         AddCurrency(videoRewardAmount);
     }
 
-    void OnDisable()
+    void OnDestroy()
     {
         //Removing listeners
         AdMob.OnRewardedVideoShown -= PlaySuccess;
@@ -329,10 +329,11 @@ public class RewardedVideoController : MonoBehaviour
                 buyPriceLabel.text = "-" + currentLockItem.price.ToString();
             }
 
-            //Showing multiplier label
-            if (!dontUseMultipliers && item.realIndex != 1 && multiplierLabel && item.realIndex - 1 > 0 && item.realIndex - 1 < itemsRewardMultiplier.Length)
+            //Showing multiplier label, read by the item's place in its group as InitListItems gives it
+            int place = item.realIndex / 10 < lockItems.Count ? lockItems[item.realIndex / 10].listItems.FindIndex(l => l.lockItem == item) : -1;
+            if (!dontUseMultipliers && place != 0 && multiplierLabel && place > 0 && place < itemsRewardMultiplier.Length)
             {
-                multiplierLabel.text = itemsRewardMultiplier[item.realIndex - 1].ToString();
+                multiplierLabel.text = itemsRewardMultiplier[place].ToString();
                 multiplierLabel.transform.parent.gameObject.SetActive(true);
             }
         }

@@ -19,7 +19,7 @@ public class Rudder : MonoBehaviour
             // The wheel sprite turns twice the first wheel's steer angle, negated for UI z
             // rotation: a 15 degree steer gives -30.
             Quaternion target = Quaternion.Euler(0, 0, -2 * Car.wheelData[0].steerAngle);
-            rudder.transform.rotation = Quaternion.Slerp(transform.rotation, target, Time.deltaTime * smooth);
+            rudder.transform.rotation = Quaternion.Slerp(rudder.transform.rotation, target, Time.deltaTime * smooth);
         }
         // When GS is set, its controller's reading overwrites the Car result from above in the
         // same frame.
@@ -32,7 +32,7 @@ public class Rudder : MonoBehaviour
                 if (GS.carDummy.activeSelf && GS.carController.enabled)
                 {
                     Quaternion target = Quaternion.Euler(0, 0, -2 * GS.carController.wheelData[0].steerAngle);
-                    rudder.transform.rotation = Quaternion.Slerp(transform.rotation, target, Time.deltaTime * smooth);
+                    rudder.transform.rotation = Quaternion.Slerp(rudder.transform.rotation, target, Time.deltaTime * smooth);
                 }
             }
             else
@@ -40,7 +40,7 @@ public class Rudder : MonoBehaviour
                 if (GS.car.activeSelf)
                 {
                     Quaternion target = Quaternion.Euler(0, 0, -2 * GS.carController.wheelData[0].steerAngle);
-                    rudder.transform.rotation = Quaternion.Slerp(transform.rotation, target, Time.deltaTime * smooth);
+                    rudder.transform.rotation = Quaternion.Slerp(rudder.transform.rotation, target, Time.deltaTime * smooth);
                 }
             }
         }

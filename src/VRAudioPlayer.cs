@@ -146,6 +146,9 @@ public class VRAudioPlayer : MonoBehaviour
 
     void CreateLoopObject(AudioClip clip, string postfix)
     {
+        // A postfix already in use is stopped first, so the new loop replaces it.
+        StopLoopSound(postfix);
+
         var oneShot = new GameObject();
         oneShot.transform.parent = transform;
         var audioSource = oneShot.AddComponent<AudioSource>();
@@ -155,8 +158,6 @@ public class VRAudioPlayer : MonoBehaviour
         oneShot.GetComponent<AudioSource>().loop = true;
         oneShot.GetComponent<AudioSource>().Play();
 
-        // SortedList.Add throws if the postfix is already in use, so stop that postfix before
-        // starting it again.
         loopObjectsList.Add(postfix, oneShot);
     }
 

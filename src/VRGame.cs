@@ -257,6 +257,7 @@ public class VRGame : MonoBehaviour
         else if (gameType == GameType.Checkpoints)
         {
             nextCheckpointIndex = 0;
+            timeInSeconds = isIncraseTimer ? 0 : timeToGameOver;
             if (checkpoints.Length > 0) 
             {
                 nextCheckpoint = checkpoints[nextCheckpointIndex];

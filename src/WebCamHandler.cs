@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 public class WebCamHandler : MonoBehaviour {
 
@@ -38,19 +39,17 @@ public class WebCamHandler : MonoBehaviour {
         SwitchOffIfWP8();
     }
     
-	void Start () {
+	IEnumerator Start () {
         
-        Application.RequestUserAuthorization(UserAuthorization.WebCam);
+        yield return Application.RequestUserAuthorization(UserAuthorization.WebCam);
         if (Application.HasUserAuthorization(UserAuthorization.WebCam)){
             
-            if (disableOnStart)
-                return;
-
             devices = WebCamTexture.devices;
             wct = new WebCamTexture(deviceName, requestWidth, requestHeight, 24);
             texture.mainTexture = wct;
             texture.material.mainTexture = wct; 
-            wct.Play();
+            if (!disableOnStart)
+                wct.Play();
             resultString = "no problems";
         }else{
             resultString = "no permission!";
@@ -62,7 +61,7 @@ public class WebCamHandler : MonoBehaviour {
     }
 
     public void SwitchModeCamera() {
-        if (devices.Length > 1) {
+        if (wct != null && devices.Length > 1) {
             wct.Stop ();
             if (frontCamera) {
                 wct.deviceName = devices [0].name;

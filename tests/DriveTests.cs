@@ -56,14 +56,18 @@ public class DriveTests : Game
     public void TouchButtonsShareTheirAxisAndDriveTheCar()
     {
         Play("Checkpoints");
-        for (int i = 0; i < 10; i++)
-            Run("press Gas");
+        Run("press Gas", "frames 8");
         Assert.Equal(0.6f, CrossPlatformInputManager.GetAxis("Vertical"), 3);
+        Run("frames 10");
+        Assert.Equal(1, CrossPlatformInputManager.GetAxis("Vertical"));
         Assert.True(Round.carController.speed > 0);
-        Get<AxisTouchButtonNGUI>("Brake").OnPointerDown(null);
-        Assert.Equal(0.54f, CrossPlatformInputManager.GetAxis("Vertical"), 3);
         Run("release Gas");
-        Assert.Equal(0.48f, CrossPlatformInputManager.GetAxis("Vertical"), 3);
+        Assert.Equal(0, CrossPlatformInputManager.GetAxis("Vertical"));
+        Get<AxisTouchButtonNGUI>("Brake").OnPointerDown(null);
+        Run("frames 4");
+        Assert.Equal(-0.3f, CrossPlatformInputManager.GetAxis("Vertical"), 3);
+        Get<AxisTouchButtonNGUI>("Brake").OnPointerUp(null);
+        Assert.Equal(0, CrossPlatformInputManager.GetAxis("Vertical"));
     }
 
     [Fact]

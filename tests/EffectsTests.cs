@@ -44,6 +44,7 @@ public class EffectsTests : Game
         Assert.Equal(0.5f, horn.volume);
         Assert.Equal(0.5f, audio.loopSoundSource.volume);
         Assert.Equal(2, audio.loopSoundSource.pitch);
+        audio.PlayLoopSound(Clip("Deny"), 0, "horn");
         audio.StopLoopSound("horn");
         audio.StopLoopSound();
         Run("frames 1");
@@ -99,5 +100,8 @@ public class EffectsTests : Game
         Assert.Contains("CameraView: camera Back stopped\n", Output("call CameraView StopWebCam", "show"));
         Assert.Contains("CameraView: camera Back playing\n", Output("call CameraView StartWebCam", "show"));
         Assert.Equal("webcam: Back stopped\n", Output("call Menu Play"));
+        Load("Menu", () => Get<WebCamHandler>("CameraView").disableOnStart = true);
+        Assert.Contains("CameraView: camera Back stopped\n", Output("frames 1", "show"));
+        Assert.Contains("CameraView: camera Back playing\n", Output("call CameraView StartWebCam", "show"));
     }
 }

@@ -95,12 +95,16 @@ public class RoundTests : Game
     }
 
     [Fact]
-    public void TimerCountsUpWithIsIncraseTimer()
+    public void TimerCountsUpWithIsIncraseTimerAndDownFromTimeToGameOverWithout()
     {
         Load("CollectedItem", () => Get<VRGame>("VRGame").isIncraseTimer = true);
         Run("frames 1", "call Select Load", "call VRGame Engine", "frames 3500");
         // It counts up from timeToGameOver.
         Assert.Matches("02:0[34]", Round.timerIncreaseLabel.text);
+        Assert.True(Active("GameScreen"));
+        Load("Checkpoints", () => Get<VRGame>("VRGame").isIncraseTimer = false);
+        Run("frames 1", "call Select Load", "call VRGame Engine", "frames 300");
+        Assert.Equal("00:58", Round.timerDecreaseLabel.text);
         Assert.True(Active("GameScreen"));
     }
 

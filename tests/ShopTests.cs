@@ -20,7 +20,7 @@ public class ShopTests : Game
         Assert.True(Active("Car2Lock"));
         Run("call Car4 ShowLockDialog");
         Assert.True(Active("BuyDialog"));
-        Assert.Equal(("7000", "-7000", "3"), (Shop.currentLockItemPriceLabel.text, Text("BuyPrice"), Text("Multiplier")));
+        Assert.Equal(("7000", "-7000", "2"), (Shop.currentLockItemPriceLabel.text, Text("BuyPrice"), Text("Multiplier")));
         Load("Checkpoints");
         Run("frames 1", "call Select SwitchRight");
         Assert.True(Active("VideoLockScreen"));

@@ -172,8 +172,12 @@ namespace UnityEngine
         {
             g.destroyed = true;
             objects.Remove(g);
-            foreach (var c in g.components)
+            foreach (var c in g.components.ToArray())
+            {
+                if (c.awoken)
+                    Send(c, "OnDestroy");
                 c.destroyed = true;
+            }
             foreach (var child in g.transform.children)
                 Kill(child.gameObject);
         }
@@ -187,7 +191,11 @@ namespace UnityEngine
                 if (b && b.awoken && !b.started && b.enabled && b.gameObject.activeInHierarchy)
                 {
                     b.started = true;
-                    Send(b, "Start");
+                    // A Start that returns IEnumerator runs as a coroutine.
+                    if (Method(b.GetType(), "Start", 0)?.ReturnType == typeof(IEnumerator))
+                        ((MonoBehaviour)b).StartCoroutine("Start");
+                    else
+                        Send(b, "Start");
                 }
             Call(all, "Update");
             foreach (var c in coroutines.ToArray())

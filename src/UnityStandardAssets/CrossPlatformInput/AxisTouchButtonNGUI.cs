@@ -18,6 +18,7 @@ namespace UnityStandardAssets.CrossPlatformInput
    
 		AxisTouchButtonNGUI m_PairedWith; // Which button this one is paired with
 		CrossPlatformInputManager.VirtualAxis m_Axis; // A reference to the virtual axis as it is in the cross platform input
+		bool m_Pressed; // Held from press until release
 
 
 		void OnEnable()
@@ -64,7 +65,17 @@ namespace UnityStandardAssets.CrossPlatformInput
 		{
 			// remove the axis:
 			m_Axis.Remove();
+			m_Pressed = false;
 		}
+
+        void Update()
+        {
+            if (m_Pressed)
+            {
+                Move();
+            }
+        }
+
         public void OnPointerDown(PointerEventData data)
         {
             Move();
@@ -94,17 +105,18 @@ namespace UnityStandardAssets.CrossPlatformInput
                 FindPairedButton();
             }
 
-            // Each press event moves the value at most responseSpeed*deltaTime toward axisValue,
-            // e.g. 3*0.016 = 0.048. It does not jump to the full value.
+            // While held, each frame moves the value at most responseSpeed*deltaTime toward axisValue,
+            // e.g. 3*0.02 = 0.06.
+            m_Pressed = true;
             m_Axis.Update(Mathf.MoveTowards(m_Axis.GetValue, axisValue, responseSpeed*Time.deltaTime));
         }
 
 
         void Stop()
         {
-            // Stop uses responseSpeed, not returnToCentreSpeed, and makes one step toward 0 per
-            // call.
-            m_Axis.Update(Mathf.MoveTowards(m_Axis.GetValue, 0, responseSpeed*Time.deltaTime));
+            // Release puts the axis back to 0.
+            m_Pressed = false;
+            m_Axis.Update(0);
         }
 
 
