@@ -331,7 +331,7 @@ public class RewardedVideoController : MonoBehaviour
 
             //Showing multiplier label, read by the item's place in its group as InitListItems gives it
             int place = item.realIndex / 10 < lockItems.Count ? lockItems[item.realIndex / 10].listItems.FindIndex(l => l.lockItem == item) : -1;
-            if (!dontUseMultipliers && place != 0 && multiplierLabel && place > 0 && place < itemsRewardMultiplier.Length)
+            if (!dontUseMultipliers && multiplierLabel && place > 0 && place < itemsRewardMultiplier.Length)
             {
                 multiplierLabel.text = itemsRewardMultiplier[place].ToString();
                 multiplierLabel.transform.parent.gameObject.SetActive(true);

@@ -23,10 +23,10 @@ public abstract class Game
         EngineHost.LoadLevel("Test", true);
     }
 
-    // A round under way: the car chosen, the engine started and the countdown over.
-    protected static void Play(string level)
+    // A round under way: the car chosen, the engine started and the countdown over; tweak as in Load.
+    protected static void Play(string level, Action tweak = null)
     {
-        Load(level);
+        Load(level, tweak);
         Run("frames 1", "call Select Load", "call VRGame Engine", "frames 300");
     }
 

@@ -102,8 +102,7 @@ public class RoundTests : Game
         // It counts up from timeToGameOver.
         Assert.Matches("02:0[34]", Round.timerIncreaseLabel.text);
         Assert.True(Active("GameScreen"));
-        Load("Checkpoints", () => Get<VRGame>("VRGame").isIncraseTimer = false);
-        Run("frames 1", "call Select Load", "call VRGame Engine", "frames 300");
+        Play("Checkpoints", () => Get<VRGame>("VRGame").isIncraseTimer = false);
         Assert.Equal("00:58", Round.timerDecreaseLabel.text);
         Assert.True(Active("GameScreen"));
     }
