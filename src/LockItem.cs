@@ -25,7 +25,7 @@ public class LockItem : MonoBehaviour
     /// PlayerPrefs key for this item, where 1 means unlocked. Simple items use
     /// "lockitem_&lt;itemIndex&gt;" and shop items use "shopitem_&lt;itemIndex&gt;_quantity".
     /// </summary>
-    private string prefabName;
+    private string prefName;
 
     public bool useGlobalLock = true;
     public int price = 100;
@@ -59,14 +59,14 @@ public class LockItem : MonoBehaviour
 
         if (typeLock == TypeOfLock.Simple)
         {
-            prefabName = "lockitem_" + itemIndex;
+            prefName = "lockitem_" + itemIndex;
         }
         else if (typeLock == TypeOfLock.Shop)
         {
-            prefabName = "shopitem_" + itemIndex + "_quantity";
+            prefName = "shopitem_" + itemIndex + "_quantity";
         }
 
-        available = PlayerPrefs.GetInt(prefabName, 0) == 1 ? true : false;
+        available = PlayerPrefs.GetInt(prefName, 0) == 1 ? true : false;
 
         // The first call only marks the item as initialized. The lock state and UI are applied
         // from the second call on.
@@ -141,7 +141,7 @@ public class LockItem : MonoBehaviour
         // and then notifies subscribers.
         available = true;
 
-        PlayerPrefs.SetInt(prefabName, 1);
+        PlayerPrefs.SetInt(prefName, 1);
         UpdateLockUI(available);
 
         //We're removing this listener after reward
@@ -157,7 +157,7 @@ public class LockItem : MonoBehaviour
     {
         available = false;
 
-        PlayerPrefs.SetInt(prefabName, 0);
+        PlayerPrefs.SetInt(prefName, 0);
         UpdateLockUI(available);
     }
 

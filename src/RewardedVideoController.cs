@@ -254,17 +254,17 @@ public class RewardedVideoController : MonoBehaviour
                     foreach (ListItem item in lockItems[i].listItems)
                     {
                         //Item and Indexes
-                        LockItem item1 = item.lockItem;
+                        LockItem lockItem = item.lockItem;
 
                         // Both indices are the position in the group, e.g. the third item of group
                         // 1 (start 1) gets 13.
-                        item1.realIndex = item1.itemIndex = i * 10 + realItemIndex;
+                        lockItem.realIndex = lockItem.itemIndex = i * 10 + realItemIndex;
 
-                        if (item1.typeLock == TypeOfLock.Shop)
+                        if (lockItem.typeLock == TypeOfLock.Shop)
                         {
                             // Shop items are renumbered by counting shop items only. InitLockItem
                             // comes after this, so it builds the PlayerPrefs key from this index.
-                            item1.itemIndex = i * 10 + itemIndex - 1;
+                            lockItem.itemIndex = i * 10 + itemIndex - 1;
 
                             //Generating shop prices
                             if (autogenerateShopPrices)
@@ -279,14 +279,14 @@ public class RewardedVideoController : MonoBehaviour
                                 // Example: free 500, base video 2000, itemIndex 2, multiplier 1.25
                                 // gives 500*1 + (int)(1000*2.5) = 3000. Note that 2000/2 is
                                 // integer division.
-                                item.price = item1.price = freeRewardAmount * (itemIndex - 1) + (int)(startVideoRewardAmount / 2 * (itemIndex * multiplier));
+                                item.price = lockItem.price = freeRewardAmount * (itemIndex - 1) + (int)(startVideoRewardAmount / 2 * (itemIndex * multiplier));
                             }
 
-                            shopItems.Add(item1);
+                            shopItems.Add(lockItem);
                             itemIndex++;
                         }
 
-                        item1.InitLockItem();
+                        lockItem.InitLockItem();
                         realItemIndex++;
                     }
                 }

@@ -156,17 +156,17 @@ public class SoundPlayer : MonoBehaviour
 
     void CreateLoopObject(AudioClip clip, string postfix)
     {
-        var oneShot = new GameObject();
-        oneShot.transform.parent = transform;
-        var audioSource = oneShot.AddComponent<AudioSource>();
-        oneShot.name = "LoopSoundObject_" + postfix;
+        var loopObject = new GameObject();
+        loopObject.transform.parent = transform;
+        var audioSource = loopObject.AddComponent<AudioSource>();
+        loopObject.name = "LoopSoundObject_" + postfix;
         audioSource.clip = sounds[clip.name];
         audioSource.loop = true;
         audioSource.Play();
 
         // SortedList.Add throws if the postfix is already in use, so stop that postfix before
         // starting it again.
-        loopObjectsList.Add(postfix, oneShot);
+        loopObjectsList.Add(postfix, loopObject);
     }
 
     /// <summary>

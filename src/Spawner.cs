@@ -18,7 +18,6 @@ public class Spawner : MonoBehaviour
         countStepsX = sizeX / step;
         countStepsZ = sizeZ / step;
 
-        // The x loop feeds world X and the z loop world Z; the local position names are swapped.
         for (int x = countStepsX; x > 0; x--)
         {
             for (int z = countStepsZ; z > 0; z--)
@@ -27,10 +26,10 @@ public class Spawner : MonoBehaviour
                 // items.
                 if (x > 1 && x < (countStepsX - 1) && z > 1 && z < (countStepsZ - 1))
                 {
-                    int positionZ = step * x;
-                    int positionX = step * z;
+                    int positionX = step * x;
+                    int positionZ = step * z;
 
-                    Vector3 pos = new Vector3(positionZ, positionY, positionX);
+                    Vector3 pos = new Vector3(positionX, positionY, positionZ);
                     RaycastHit hitInfo;
                     // Items sit 2 units above ground hit within 100 units below positionY. Grid
                     // points with no ground get nothing.

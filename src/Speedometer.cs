@@ -21,13 +21,13 @@ public class Speedometer : MonoBehaviour
     {
         speed = Car.speed;
 
-        float Angle = Mathf.Clamp(speedometerAngles.x-speed*3, speedometerAngles.y, speedometerAngles.x);
-        speedometerRotation.z = Angle;
+        float angle = Mathf.Clamp(speedometerAngles.x-speed*3, speedometerAngles.y, speedometerAngles.x);
+        speedometerRotation.z = angle;
         SpeedometerArrow.localRotation = Quaternion.Euler(speedometerRotation);
-        int ieGear = Car.GetComponent<VehicleAudio>().simulatedGear;
-        string linGear = (ieGear + 1).ToString();
-        if (speed < -nStep) linGear = "R";
-        if (speed < nStep && speed > -nStep) linGear = "P";  
-        Gear.text = linGear;
+        int simulatedGear = Car.GetComponent<VehicleAudio>().simulatedGear;
+        string gear = (simulatedGear + 1).ToString();
+        if (speed < -nStep) gear = "R";
+        if (speed < nStep && speed > -nStep) gear = "P";  
+        Gear.text = gear;
     }
 }

@@ -149,16 +149,16 @@ public class VRAudioPlayer : MonoBehaviour
         // A postfix already in use is stopped first, so the new loop replaces it.
         StopLoopSound(postfix);
 
-        var oneShot = new GameObject();
-        oneShot.transform.parent = transform;
-        var audioSource = oneShot.AddComponent<AudioSource>();
-        oneShot.name = "LoopSoundObject_" + postfix;
+        var loopObject = new GameObject();
+        loopObject.transform.parent = transform;
+        var audioSource = loopObject.AddComponent<AudioSource>();
+        loopObject.name = "LoopSoundObject_" + postfix;
 
-        oneShot.GetComponent<AudioSource>().clip = sounds[clip.name];
-        oneShot.GetComponent<AudioSource>().loop = true;
-        oneShot.GetComponent<AudioSource>().Play();
+        loopObject.GetComponent<AudioSource>().clip = sounds[clip.name];
+        loopObject.GetComponent<AudioSource>().loop = true;
+        loopObject.GetComponent<AudioSource>().Play();
 
-        loopObjectsList.Add(postfix, oneShot);
+        loopObjectsList.Add(postfix, loopObject);
     }
 
     /// <summary>

@@ -15,7 +15,7 @@ public class WaypointRoute : MonoBehaviour
     float currentTimer;
 
     WaypointCircuit currentCircuit;
-    Traffic gs;
+    Traffic traffic;
 
 	void Awake ()
     {
@@ -25,7 +25,7 @@ public class WaypointRoute : MonoBehaviour
 	
 	void Start ()
     {
-        gs = Traffic.Instance;
+        traffic = Traffic.Instance;
 	}
 
     void Update()
@@ -65,7 +65,7 @@ public class WaypointRoute : MonoBehaviour
     private void SpawnItem()
     {
         Transform spawnPoint = spawnPoints[Random.Range(0, spawnPoints.Length)];
-        GameObject item = Instantiate(gs.GetRandomBotPrefab(), spawnPoint.position, spawnPoint.rotation) as GameObject;
+        GameObject item = Instantiate(traffic.GetRandomBotPrefab(), spawnPoint.position, spawnPoint.rotation) as GameObject;
 
         if (currentCircuit)
         {
