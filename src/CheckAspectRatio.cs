@@ -12,7 +12,7 @@ public class CheckAspectRatio : MonoBehaviour
     void Start ()
     {
         // get the aspect ratio of the current device
-        aspectRatio = ((float)Screen.width / (float)Screen.height);
+        aspectRatio = ((float)Screen.width / Screen.height);
 
         //check aspect ratio
         if (aspectRatio >= 1.6f)

@@ -66,7 +66,7 @@ public class LockItem : MonoBehaviour
             prefName = "shopitem_" + itemIndex + "_quantity";
         }
 
-        available = PlayerPrefs.GetInt(prefName, 0) == 1 ? true : false;
+        available = PlayerPrefs.GetInt(prefName, 0) == 1;
 
         // The first call only marks the item as initialized. The lock state and UI are applied
         // from the second call on.

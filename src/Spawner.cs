@@ -35,7 +35,7 @@ public class Spawner : MonoBehaviour
                     // points with no ground get nothing.
                     if (Physics.Raycast(pos, Vector3.down, out hitInfo, 100f))
                     {
-                        GameObject itemPickUp = Instantiate(prefabPickUpItem, (hitInfo.point + Vector3.up * 2f), Quaternion.identity) as GameObject;
+                        GameObject itemPickUp = Instantiate(prefabPickUpItem, (hitInfo.point + Vector3.up * 2f), Quaternion.identity);
                         itemPickUp.transform.parent = parent.transform;
                     }
                 }

@@ -154,9 +154,9 @@ public class VRAudioPlayer : MonoBehaviour
         var audioSource = loopObject.AddComponent<AudioSource>();
         loopObject.name = "LoopSoundObject_" + postfix;
 
-        loopObject.GetComponent<AudioSource>().clip = sounds[clip.name];
-        loopObject.GetComponent<AudioSource>().loop = true;
-        loopObject.GetComponent<AudioSource>().Play();
+        audioSource.clip = sounds[clip.name];
+        audioSource.loop = true;
+        audioSource.Play();
 
         loopObjectsList.Add(postfix, loopObject);
     }

@@ -221,7 +221,7 @@ public class VRGame : MonoBehaviour
     {
         if (gameType == GameType.CollectedItem)
         {
-            BestScore.Instance.UpdateCurrentScore((int)countPickUpItems, 0);
+            BestScore.Instance.UpdateCurrentScore(countPickUpItems, 0);
         }
         else if (gameType == GameType.LimitedFuel)
         {
@@ -563,7 +563,7 @@ public class VRGame : MonoBehaviour
     {
         if (gameType == GameType.CollectedItem)
         {
-            RewardedVideoController.Instance.AddCurrency((int)countPickUpItems);
+            RewardedVideoController.Instance.AddCurrency(countPickUpItems);
         }
         else if (gameType == GameType.LimitedFuel)
         {

@@ -65,7 +65,7 @@ public class WaypointRoute : MonoBehaviour
     private void SpawnItem()
     {
         Transform spawnPoint = spawnPoints[Random.Range(0, spawnPoints.Length)];
-        GameObject item = Instantiate(traffic.GetRandomBotPrefab(), spawnPoint.position, spawnPoint.rotation) as GameObject;
+        GameObject item = Instantiate(traffic.GetRandomBotPrefab(), spawnPoint.position, spawnPoint.rotation);
 
         if (currentCircuit)
         {
